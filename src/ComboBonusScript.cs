@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Runs a combo bonus: a slot machine-style roll that cycles through blocks or arrows, after which
@@ -218,7 +219,14 @@ public class ComboBonusScript : MonoBehaviour
                 }
                 if (current_bonus == 5)
                 {
-                    GameObject.Find("GameControl").GetComponent<GameControlScript>().SetBloxForDestroy(current_fruit + 0);
+                    if (SceneManager.GetActiveScene().name == "LevelMode")
+                    {
+                        GameObject.Find("GameControl").GetComponent<GameControlScript>().SetBloxForDestroy(current_fruit + 0);
+                    }
+                    else
+                    {
+                        GameObject.Find("GameControl").GetComponent<GameControlInfinityScript>().SetBloxForDestroy(current_fruit + 0);
+                    }
                     combo_bonus_5.SetActive(false);
                     bonus_light.SetActive(false);
                 }

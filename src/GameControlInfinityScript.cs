@@ -342,13 +342,15 @@ public class GameControlInfinityScript : MonoBehaviour
 				}
 				if (blox_script.blox_type == 8) {
 					// This is the start of the up-right diagonal through the block, walking back
-					// to column 0. For example, a block at (2,5) starts at row 3. When the start
-					// row is clamped to 0, the walk no longer follows the block's own diagonal.
+					// to column 0. For example, a block at (2,5) starts at row 3. A negative start
+					// row means the diagonal enters at row 0 further right, so (5,2) starts at (3,0).
 					int H = blox_script.elem_coor.y - blox_script.elem_coor.x;
+					int start_W = 0;
 					if (H < 0) {
+						start_W = -H;
 						H = 0;
 					}
-					for (int W = 0; W <= maxX; W++) {
+					for (int W = start_W; W <= maxX; W++) {
 						GameObject blox_opponent = GameObject.Find ("grid_element_" + W + "_" + H);
 						if (blox_opponent.GetComponent<GridElementScript> ().blox_type > -1) {
 							GlobalGameSettings.SharedInstance.AddBlox (blox_opponent.GetComponent<GridElementScript> ().elem_coor);
@@ -372,13 +374,16 @@ public class GameControlInfinityScript : MonoBehaviour
 				}
 				if (blox_script.blox_type == 10) {
 					// This is the start of the up-left diagonal, walked from column maxX back to
-					// 0. For example, a block at (6,5) starts at row 5 - (8 - 6) = 3.
+					// 0. For example, a block at (6,5) starts at row 5 - (8 - 6) = 3. A negative
+					// start row enters at row 0 further left, so (3,2) starts at (5,0).
 					int H = blox_script.elem_coor.y - (maxX - blox_script.elem_coor.x);
 					Debug.Log ("start y " + H);
+					int start_W = maxX;
 					if (H < 0) {
+						start_W = maxX + H;
 						H = 0;
 					}
-					for (int W = maxX; W >= 0; W--) {
+					for (int W = start_W; W >= 0; W--) {
 						GameObject blox_opponent = GameObject.Find ("grid_element_" + W + "_" + H);
 						if (blox_opponent.GetComponent<GridElementScript> ().blox_type > -1) {
 							GlobalGameSettings.SharedInstance.AddBlox (blox_opponent.GetComponent<GridElementScript> ().elem_coor);

@@ -456,13 +456,14 @@ public class GameControlScript : MonoBehaviour {
                 {
                     // Start of the up-right diagonal through this cell, walked from column 0. For
                     // a cell at (3,5) it starts at (0,2) and visits (1,3), (2,4), (3,5) and so on
-                    // until row maxY is passed. A negative start is clamped to row 0, so a cell at
-                    // (5,2) walks from (0,0).
+                    // until row maxY is passed. A negative start row means the diagonal enters at
+                    // row 0 further right, so a cell at (5,2) walks from (3,0).
                     int y = g.elem_coor.y - g.elem_coor.x;
+                    int start_x = 0;
 
-                    if (y < 0) { y = 0; }
+                    if (y < 0) { start_x = -y; y = 0; }
 
-                    for (int i = 0; i <= maxX; i++)
+                    for (int i = start_x; i <= maxX; i++)
                     {
                         if (GameObject.Find("grid_element_" + i + "_" + y).GetComponent<GridElementScript>().blox_type > -1)
                         {
@@ -498,13 +499,14 @@ public class GameControlScript : MonoBehaviour {
 
                     // Start of the up-left diagonal, walked from column maxX down to 0. For a cell
                     // at (6,5) it starts at 5 - (8 - 6) = 3, giving (8,3), (7,4), (6,5) and so on.
-                    // It is clamped to row 0 the same way as the left diagonal.
+                    // A negative start row enters at row 0 further left, as for the left diagonal.
                     int y = g.elem_coor.y - (maxX - g.elem_coor.x);
                     Debug.Log("start y " + y);
+                    int start_x = maxX;
 
-                    if (y < 0) { y = 0; }
+                    if (y < 0) { start_x = maxX + y; y = 0; }
 
-                    for (int i = maxX; i >= 0; i--)
+                    for (int i = start_x; i >= 0; i--)
                     {
                         if (GameObject.Find("grid_element_" + i + "_" + y).GetComponent<GridElementScript>().blox_type > -1)
                         {

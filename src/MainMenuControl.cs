@@ -46,7 +46,7 @@ public class MainMenuControl : MonoBehaviour
 		RankStar = GameObject.Find ("RankStar").GetComponent<SpriteRenderer> ();
 
 		// Rank steps every ten levels; reaching ranks 2 to 5 also turns on one combo bonus each.
-		// From level 60 the rank only becomes 6 once all levels are done.
+		// From level 60 the rank stays 5 until all levels are done, then becomes 6.
 		if (GlobalGameSettings.SharedInstance.max_level < 10) {
 			GlobalGameSettings.SharedInstance.current_rank = 0;
 		} else if (GlobalGameSettings.SharedInstance.max_level < 20) {
@@ -60,7 +60,7 @@ public class MainMenuControl : MonoBehaviour
 		} else if (GlobalGameSettings.SharedInstance.max_level < 50) {
 			GlobalGameSettings.SharedInstance.current_rank = 4;
 			GlobalGameSettings.SharedInstance.combo_bonuses [2] = 1;
-		} else if (GlobalGameSettings.SharedInstance.max_level < 60) {
+		} else if (GlobalGameSettings.SharedInstance.max_level < 60 || GlobalGameSettings.SharedInstance.game_levels_done != 1) {
 			GlobalGameSettings.SharedInstance.current_rank = 5;
 			GlobalGameSettings.SharedInstance.combo_bonuses [3] = 1;
 		} else if (GlobalGameSettings.SharedInstance.game_levels_done == 1) {

@@ -34,13 +34,13 @@ public class RankStarsScript : MonoBehaviour
 		} else if (current_level_number < 40) {
 			CurrentRankText.text = "current rank \n- amateur level 1 -";
 		}
-		// Strict comparisons: exactly 1000000 takes the thousands branch and shows "1000 000";
-		// exactly 1000 shows "1000".
-		if (high_score > 1000000) {
+		// Grouped from 1000 and from 1000000 on, as the menu's GetSeparateNumber does: exactly
+		// 1000 shows "1 000".
+		if (high_score >= 1000000) {
 			// Splits into millions, thousands and units, padding the lower groups to three digits,
 			// e.g. 2005003 gives "2 005 003".
 			CurrentHighScoreText.text = "high score \n- " + (high_score / 1000000).ToString () + " " + (high_score / 1000 - (high_score / 1000000) * 1000).ToString ("000") + " " + (high_score - (high_score / 1000) * 1000).ToString ("000") + " -";
-		} else if (high_score > 1000) {
+		} else if (high_score >= 1000) {
 			CurrentHighScoreText.text = "high score \n- " + (high_score / 1000).ToString () + " " + (high_score - (high_score / 1000) * 1000).ToString ("000") + " -";
 		} else {
 			CurrentHighScoreText.text = "high score \n- " + high_score.ToString () + " -";
