@@ -1,0 +1,113 @@
+// Test helpers: a fresh start of the game through the example's host, its commands, and a player's
+// way of placing pieces.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+    static string prefs_path;
+
+    /// <summary>
+    /// A first launch: fresh settings, an empty PlayerPrefs file or the given saved keys.
+    /// </summary>
+    public static void Fresh(string saved = "", int seed = 1)
+    {
+        prefs_path = Path.Combine(Path.GetTempPath(), "triblox-test-" + Guid.NewGuid() + ".txt");
+        File.WriteAllText(prefs_path, saved.Replace(" ", "\n"));
+        UnityEngine.Random.InitState(seed);
+        Restart();
+    }
+
+    /// <summary>
+    /// The next start of the app: new settings read from the same PlayerPrefs file.
+    /// </summary>
+    public static void Restart()
+    {
+        typeof(GlobalGameSettings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Host.Start(prefs_path);
+    }
+
+    public static GlobalGameSettings Settings
+    {
+        get { return GlobalGameSettings.SharedInstance; }
+    }
+
+    public static string Run(params string[] commands)
+    {
+        return string.Concat(commands.Select(Host.Run));
+    }
+
+    public static string Scene
+    {
+        get { return SceneManager.GetActiveScene().name; }
+    }
+
+    public static string Text(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        return go ? go.GetComponent<Text>().text : null;
+    }
+
+    public static T Find<T>(string name) where T : class
+    {
+        GameObject go = GameObject.Find(name);
+        return go ? go.GetComponent<T>() : null;
+    }
+
+    public static Dictionary<string, int> Saved()
+    {
+        return File.ReadAllLines(prefs_path).Select(line => line.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]));
+    }
+
+    public static bool WaitFor(Func<bool> condition, float seconds = 20)
+    {
+        for (int i = 0; i < seconds * 60; i++)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            Host.Frames(1);
+        }
+        return condition();
+    }
+
+    public static int[] Elements(GameObject piece)
+    {
+        return piece.GetComponent<TribloxBehaviour>()?.elements ?? piece.GetComponent<TribloxTutorialBehaviour>().elements;
+    }
+
+    public static int Cell(int x, int y)
+    {
+        return Find<GridElementScript>("grid_element_" + x + "_" + y).blox_type;
+    }
+
+    /// <summary>
+    /// As a player: taps the falling piece until the picture is at its bottom, drags it to the
+    /// column (a column for each cell crossed) and swipes it down.
+    /// </summary>
+    public static void Place(int picture, int column)
+    {
+        GameObject piece = GameObject.Find("CurrentTriblox");
+        for (int turn = 0; turn < 3 && Elements(piece)[2] != picture; turn++)
+        {
+            Run("click 0 0");
+        }
+        float x = piece.transform.position.x;
+        int moves = column - (int)Math.Round((x + 4.8f) / 1.2f);
+        if (moves != 0)
+        {
+            Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} 0 {1} 0", x, x + 2.4f * moves));
+        }
+        Run("swipe");
+    }
+}
