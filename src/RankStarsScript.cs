@@ -49,10 +49,12 @@ public class RankStarsScript : MonoBehaviour
 
 	void Update ()
 	{
-		// Space moves to the next level, capped at 30, and returns to the main menu.
+		// Space moves to the next level, capped at 30, and returns to the main menu; the level is
+		// saved, since the menu reads it back from PlayerPrefs.
 		if (Input.GetKeyDown (KeyCode.Space)) {
 			if (GlobalGameSettings.SharedInstance.current_level < 30) {
 				GlobalGameSettings.SharedInstance.current_level++;
+				GlobalGameSettings.SharedInstance.SaveCurrentLevel ();
 			}
 			SceneManager.LoadScene ("MainMenu");
 		}

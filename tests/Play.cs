@@ -46,7 +46,7 @@ static class Play
         return string.Concat(commands.Select(Host.Run));
     }
 
-    public static string Scene
+    public static string SceneName
     {
         get { return SceneManager.GetActiveScene().name; }
     }
@@ -109,5 +109,28 @@ static class Play
             Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} 0 {1} 0", x, x + 2.4f * moves));
         }
         Run("swipe");
+    }
+}
+
+static class Blocks
+{
+    /// <summary>
+    /// A block of the picture resting at the cell, as a split piece leaves it.
+    /// </summary>
+    public static BloxBehaviour Drop(int column, int row, int picture)
+    {
+        GameObject blox = UnityEngine.Object.Instantiate(Resources.Load("Blox"), new Vector2(-4.8f + 1.2f * column, 6.0f - 1.2f * row), Quaternion.identity) as GameObject;
+        blox.GetComponent<BloxBehaviour>().InitializeBlox(picture);
+        blox.transform.parent = GameObject.Find("Bloxes").transform;
+        return blox.GetComponent<BloxBehaviour>();
+    }
+
+    /// <summary>
+    /// The grid as `show` prints it, row by row.
+    /// </summary>
+    public static string[] Grid()
+    {
+        string shown = Play.Run("show");
+        return shown.Substring(shown.IndexOf("grid:\n") + 6).Split('\n')[..12];
     }
 }

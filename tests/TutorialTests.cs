@@ -19,7 +19,7 @@ public class TutorialTests
     {
         Fresh();
         Run("button Play", "wait 1");
-        Assert.Equal("Tutorial", Scene);
+        Assert.Equal("Tutorial", SceneName);
         Assert.Equal(1, Tutorial.current_game_tip);
         Assert.Equal(4f, Piece.transform.position.y, 1);
         Run("drag 0 2 9.6 2");
@@ -56,6 +56,6 @@ public class TutorialTests
         Assert.True(WaitFor(() => Text("TutorialText") == "干得不错！"));
         Assert.NotNull(GameObject.Find("TutorialNoticeText"));
         Run("click 0 0", "wait 0.1");
-        Assert.Equal("LevelMode", Scene);
+        Assert.Equal("LevelMode", SceneName);
     }
 }
