@@ -1,4 +1,5 @@
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 using static Play;
 
@@ -57,5 +58,55 @@ public class TutorialTests
         Assert.NotNull(GameObject.Find("TutorialNoticeText"));
         Run("click 0 0", "wait 0.1");
         Assert.Equal("LevelMode", SceneName);
+    }
+
+    [Fact]
+    public void Each_tip_unlocks_its_control()
+    {
+        Fresh();
+        Run("button Play", "wait 1");
+        int[] before = (int[])Elements(Piece).Clone();
+        Run("click 0 0", "swipe");
+        Assert.Equal(before, Elements(Piece));
+        Assert.Equal(4f, Piece.transform.position.y, 1);
+        Assert.True(WaitFor(() => Tutorial.current_game_tip == 2));
+        Run("swipe");
+        Assert.Equal(4f, Piece.transform.position.y, 1);
+        Run("click 0 0");
+        Assert.True(WaitFor(() => Tutorial.current_game_tip == 3));
+        Run("swipe", "wait 0.3");
+        Assert.Null(Piece);
+    }
+
+    [Fact]
+    public void Cells_know_their_blocks_and_forget_them_when_they_go()
+    {
+        Fresh();
+        Run("button Play", "wait 0.1");
+        BloxBehaviour lower = Blocks.Drop(2, 11, 3);
+        Blocks.Drop(2, 9, 4);
+        Run("wait 1");
+        Assert.Equal((3, 4), (Cell(2, 11), Cell(2, 10)));
+        Object.Destroy(lower.gameObject);
+        Run("wait 1");
+        Assert.Equal((4, -1), (Cell(2, 11), Cell(2, 10)));
+    }
+
+    [Fact]
+    public void A_stack_that_reaches_the_top_shows_the_warning()
+    {
+        Fresh();
+        Run("button Play", "wait 1", "click 0 0");
+        Assert.True(WaitFor(() => Tutorial.current_game_tip == 2));
+        Run("click 0 0");
+        Assert.True(WaitFor(() => Tutorial.current_game_tip == 3));
+        Run("swipe");
+        Assert.True(WaitFor(() => Tutorial.current_game_tip == 4));
+        for (int n = 0; n < 2; n++)
+        {
+            Run("swipe");
+            Assert.True(WaitFor(() => Piece && Piece.transform.position.y < 9.9f));
+        }
+        Assert.True(WaitFor(() => Text("TutorialText") == "如果方块超出最上面的边线，当前关卡将会失败"));
     }
 }
