@@ -74,8 +74,8 @@ public class TutorialTests
         Assert.Equal(4f, Piece.transform.position.y, 1);
         Run("click 0 0");
         Assert.True(WaitFor(() => Tutorial.current_game_tip == 3));
-        Run("swipe", "wait 0.3");
-        Assert.Null(Piece);
+        Run("swipe");
+        Assert.True(WaitFor(() => Cell(4, 3) > -1, 0.5f));
     }
 
     [Fact]
