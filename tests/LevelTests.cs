@@ -139,4 +139,102 @@ public class LevelTests
         Assert.True(Settled());
         Assert.Equal(Enumerable.Range(2, 10).Select(row => row == 2 ? "........." : "..." + row % 2 + "." + row % 2 + "..."), Blocks.Grid()[2..]);
     }
+
+    [Fact]
+    public void A_block_left_above_the_grid_fails_the_level_and_restart_plays_it_again()
+    {
+        StartLevel();
+        Run("button GameButtonNext");
+        for (int n = 0; n < 8 && Text("LevelName") == null; n++)
+        {
+            WaitFor(() => Piece && Piece.transform.position.y < 9.9f || Text("LevelName") != null);
+            Run("swipe");
+            WaitFor(() => !Piece || Text("LevelName") != null);
+        }
+        Assert.Equal("通关失败", Text("LevelName"));
+        Run("button GameButtonRestart", "wait 0.1");
+        Assert.Equal(("关卡 1", "开始"), (Text("LevelName"), Text("ButtonNextText")));
+        Assert.All(Blocks.Grid(), row => Assert.Equal(".........", row));
+    }
+
+    [Fact]
+    public void Pause_stops_the_game_resume_goes_on_and_menu_leaves()
+    {
+        StartLevel();
+        Run("button GameButtonNext", "wait 0.5", "click 4.5 8.8");
+        Assert.Equal("游戏暂停", Text("LevelName"));
+        float y = Piece.transform.position.y;
+        Run("wait 1");
+        Assert.Equal(y, Piece.transform.position.y);
+        Run("button GameButtonResume", "wait 0.5");
+        Assert.Null(Text("LevelName"));
+        Assert.True(Piece.transform.position.y < y);
+        Run("click 4.5 8.8", "button GameButtonMenu", "wait 0.1");
+        Assert.Equal("MainMenu", SceneName);
+    }
+
+    [Fact]
+    public void Completing_a_level_saves_progress_flags_ranks_shows_new_bonuses_and_the_end()
+    {
+        StartLevel("tblox_google_current_level=9 tblox_google_max_level=9");
+        Run("button GameButtonNext");
+        Game.RefreshTotalFigureTask();
+        Assert.True(WaitFor(() => Text("LevelName") == "通关完成", 3));
+        Assert.Equal((1, 10, 10), (Saved()["tblox_google_get_new_rank"], Saved()["tblox_google_current_level"], Saved()["tblox_google_max_level"]));
+        StartLevel("tblox_google_current_level=20 tblox_google_max_level=19");
+        Run("button GameButtonNext");
+        Game.RefreshTotalFigureTask();
+        Assert.True(WaitFor(() => Text("BonusTitle") == "新的奖励！", 3));
+        Assert.Equal((1, 0), (Settings.combo_bonuses[0], Saved()["tblox_google_get_new_rank"]));
+        StartLevel("tblox_google_current_level=60 tblox_google_max_level=60");
+        Run("button GameButtonNext");
+        Game.RefreshTotalFigureTask();
+        Assert.True(WaitFor(() => Text("LevelName") == "通关完成", 3));
+        Assert.StartsWith("恭喜！", Text("LevelTask"));
+        Assert.Equal((1, 60), (Saved()["tblox_google_game_levels_done"], Saved()["tblox_google_current_level"]));
+        Run("button GameButtonNext", "wait 0.1");
+        Assert.Equal("MainMenu", SceneName);
+    }
+
+    static ComboBonusScript Combo
+    {
+        get { return Find<ComboBonusScript>("ComboBonus"); }
+    }
+
+    static int Rolled(SpriteRenderer slot)
+    {
+        Assert.True(WaitFor(() => Combo.bonus_status == "bonus_activated", 3));
+        return int.Parse(slot.sprite.name.Substring(slot.sprite.name.Length - 1));
+    }
+
+    [Fact]
+    public void A_chain_rolls_the_unlocked_bonus_and_a_tap_uses_it()
+    {
+        StartLevel("tblox_google_current_level=3 tblox_google_max_level=25");
+        LayCascade();
+        Assert.True(WaitFor(() => Combo.bonus_status == "set_fruit", 10));
+        int picture = Rolled(Combo.c2_fruit);
+        Run("click 3.0 8.8");
+        int[] next = Elements(GameObject.Find("TribloxNext"));
+        Assert.True(next[0] == picture && next[1] == picture && next[2] != picture);
+        Combo.GetBonus3();
+        picture = Rolled(Combo.c3_fruit);
+        Run("click 3.0 8.8");
+        Assert.Equal(new[] { picture, picture, picture }, Elements(GameObject.Find("TribloxNext")));
+        Combo.GetBonus4();
+        picture = Rolled(Combo.c4_arrow);
+        Run("click 3.0 8.8");
+        Assert.Equal(new[] { picture - 7, picture - 7, picture }, Elements(GameObject.Find("TribloxNext")));
+        LayAndCheck(Enumerable.Range(0, 5).Select(p => (p, 11, p)).ToArray());
+        Assert.True(Settled());
+        string before = string.Concat(Blocks.Grid());
+        Combo.GetBonus5();
+        picture = Rolled(Combo.c5_fruit);
+        Run("click 3.0 8.8");
+        Game.PrepareForCheckGrid();
+        Assert.True(Settled());
+        string after = string.Concat(Blocks.Grid());
+        Assert.Equal(before.Count(c => c != '.' && c != (char)('0' + picture)), after.Count(c => c != '.'));
+        Assert.DoesNotContain((char)('0' + picture), after);
+    }
 }
