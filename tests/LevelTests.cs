@@ -97,18 +97,11 @@ public class LevelTests
         Assert.StartsWith("fruit", GameObject.Find("Blox").GetComponent<SpriteRenderer>().sprite.name);
     }
 
-    static void LayCascade()
-    {
-        LayAndCheck((8, 11, 2), (8, 10, 2), (8, 9, 2),
-            (0, 11, 3), (1, 11, 3), (2, 11, 4), (3, 11, 4), (4, 11, 4), (2, 10, 3),
-            (5, 11, 1), (6, 11, 5), (6, 10, 1), (7, 11, 5), (7, 10, 6), (7, 9, 1));
-    }
-
     [Fact]
     public void Three_alike_in_any_line_are_cleared_and_the_blocks_above_fall_for_another_check()
     {
         StartLevel("tblox_google_current_level=3 tblox_google_max_level=3");
-        LayCascade();
+        LayAndCheck(Blocks.Cascade);
         Assert.True(WaitFor(() => Cell(2, 11) == 3, 3));
         Assert.True(WaitFor(() => GameObject.Find("FlyCombo(Clone)")?.GetComponent<SpriteRenderer>().sprite?.name == "combo_x0", 4));
         Assert.True(WaitFor(() => Cell(0, 11) == -1 && Cell(2, 11) == -1, 3));
@@ -196,40 +189,29 @@ public class LevelTests
         Assert.Equal("MainMenu", SceneName);
     }
 
-    static ComboBonusScript Combo
-    {
-        get { return Find<ComboBonusScript>("ComboBonus"); }
-    }
-
-    static int Rolled(SpriteRenderer slot)
-    {
-        Assert.True(WaitFor(() => Combo.bonus_status == "bonus_activated", 3));
-        return int.Parse(slot.sprite.name.Substring(slot.sprite.name.Length - 1));
-    }
-
     [Fact]
     public void A_chain_rolls_the_unlocked_bonus_and_a_tap_uses_it()
     {
         StartLevel("tblox_google_current_level=3 tblox_google_max_level=25");
-        LayCascade();
-        Assert.True(WaitFor(() => Combo.bonus_status == "set_fruit", 10));
-        int picture = Rolled(Combo.c2_fruit);
+        LayAndCheck(Blocks.Cascade);
+        Assert.True(WaitFor(() => Blocks.Combo.bonus_status == "set_fruit", 10));
+        int picture = Blocks.Rolled(Blocks.Combo.c2_fruit);
         Run("click 3.0 8.8");
         int[] next = Elements(GameObject.Find("TribloxNext"));
         Assert.True(next[0] == picture && next[1] == picture && next[2] != picture);
-        Combo.GetBonus3();
-        picture = Rolled(Combo.c3_fruit);
+        Blocks.Combo.GetBonus3();
+        picture = Blocks.Rolled(Blocks.Combo.c3_fruit);
         Run("click 3.0 8.8");
         Assert.Equal(new[] { picture, picture, picture }, Elements(GameObject.Find("TribloxNext")));
-        Combo.GetBonus4();
-        picture = Rolled(Combo.c4_arrow);
+        Blocks.Combo.GetBonus4();
+        picture = Blocks.Rolled(Blocks.Combo.c4_arrow);
         Run("click 3.0 8.8");
         Assert.Equal(new[] { picture - 7, picture - 7, picture }, Elements(GameObject.Find("TribloxNext")));
         LayAndCheck(Enumerable.Range(0, 5).Select(p => (p, 11, p)).ToArray());
         Assert.True(Settled());
         string before = string.Concat(Blocks.Grid());
-        Combo.GetBonus5();
-        picture = Rolled(Combo.c5_fruit);
+        Blocks.Combo.GetBonus5();
+        picture = Blocks.Rolled(Blocks.Combo.c5_fruit);
         Run("click 3.0 8.8");
         Game.PrepareForCheckGrid();
         Assert.True(Settled());

@@ -133,4 +133,27 @@ static class Blocks
         string shown = Play.Run("show");
         return shown.Substring(shown.IndexOf("grid:\n") + 6).Split('\n')[..12];
     }
+
+    /// <summary>
+    /// Lines of three (down, across, diagonal) that clear, and a block above them that then falls
+    /// into a second line: a chain of two clears. A pair stays.
+    /// </summary>
+    public static (int x, int y, int picture)[] Cascade = {
+        (8, 11, 2), (8, 10, 2), (8, 9, 2),
+        (0, 11, 3), (1, 11, 3), (2, 11, 4), (3, 11, 4), (4, 11, 4), (2, 10, 3),
+        (5, 11, 1), (6, 11, 5), (6, 10, 1), (7, 11, 5), (7, 10, 6), (7, 9, 1) };
+
+    public static ComboBonusScript Combo
+    {
+        get { return Play.Find<ComboBonusScript>("ComboBonus"); }
+    }
+
+    /// <summary>
+    /// Waits for the combo bonus's roll to end; the picture it shows in the slot.
+    /// </summary>
+    public static int Rolled(SpriteRenderer slot)
+    {
+        Assert.True(Play.WaitFor(() => Combo.bonus_status == "bonus_activated", 3));
+        return int.Parse(slot.sprite.name.Substring(slot.sprite.name.Length - 1));
+    }
 }
