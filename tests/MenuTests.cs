@@ -7,22 +7,6 @@ using static Play;
 
 public class MenuTests
 {
-    static string Output(Action action)
-    {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     [Fact]
     public void Menu_types_on_a_new_rank_and_a_better_score_and_shows_the_version_and_banner()
     {

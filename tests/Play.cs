@@ -36,6 +36,25 @@ static class Play
         Host.Start(prefs_path);
     }
 
+    /// <summary>
+    /// What the action writes to standard output, where the ad SDK shows itself.
+    /// </summary>
+    public static string Output(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
     public static GlobalGameSettings Settings
     {
         get { return GlobalGameSettings.SharedInstance; }

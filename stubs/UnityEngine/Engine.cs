@@ -28,7 +28,7 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            objects.Clear();
+            objects.ToArray().ToList().ForEach(DestroyNow);
             behaviours.Clear();
             pending_destroy.Clear();
             pending_scene = null;
@@ -76,13 +76,13 @@ namespace UnityEngine
             {
                 fixed_time -= fixed_delta_time;
                 Time.deltaTime = fixed_delta_time;
-                SendAll("FixedUpdate");
+                SendStarted("FixedUpdate");
                 Physics2D.Step(fixed_delta_time);
             }
             Time.deltaTime = delta_time * Time.timeScale;
-            SendAll("Update");
+            SendStarted("Update");
             GUI.labels.Clear();
-            SendAll("OnGUI");
+            SendStarted("OnGUI");
             foreach (Object o in pending_destroy.ToArray())
             {
                 if (o is GameObject go)
@@ -106,14 +106,25 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        static void SendStarted(string message)
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+            {
+                if (b.started && Runs(b))
+                {
+                    Send(b, message);
+                }
+            }
+        }
+
         /// <summary>
-        /// Sends a message to every script of every loaded object, as the phone's pause does.
+        /// Sends a message to every script of every active object, as the phone's pause does.
         /// </summary>
         public static void SendAll(string message, params object[] args)
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
-                if (b.started && Runs(b))
+                if (Runs(b))
                 {
                     Send(b, message, args);
                 }
