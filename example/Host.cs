@@ -141,6 +141,8 @@ public static class Host
                 output.Append("text " + go.name + ": " + text.text.Replace("\n", " ") + "\n");
             }
         }
+        var on_screen = buttons.Where(entry => entry.button && entry.button.activeInHierarchy).Select(entry => entry.name);
+        output.Append("buttons: " + string.Join(" ", on_screen) + "\n");
         foreach (string label in GUI.labels)
         {
             output.Append("label: " + label + "\n");

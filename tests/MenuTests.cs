@@ -135,7 +135,7 @@ public class MenuTests
     {
         Fresh("tblox_google_max_level=8 tblox_google_current_level=5 tblox_google_current_set=2");
         Run("button Settings", "button Erase");
-        Assert.Contains("no button Back", Run("button Back"));
+        Assert.Contains("buttons: Yes No\n", Run("show"));
         Run("button No");
         Assert.NotNull(GameObject.Find("BlocksSet"));
         Run("button Erase", "button Yes", "wait 0.1");
