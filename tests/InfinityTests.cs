@@ -150,4 +150,14 @@ public class InfinityTests
         Assert.True(WaitFor(() => Cell(picture, 11) == -1, 3));
         Assert.Equal(2, Enumerable.Range(0, 3).Count(x => Cell(x, 11) > -1));
     }
+
+    [Fact]
+    public void A_diagonal_arrow_near_the_top_clears_its_own_diagonal()
+    {
+        StartEndless();
+        Lay(Enumerable.Range(2, 10).Select(row => (x: 3, y: row, picture: row == 2 ? 10 : row % 2 + 3)).ToArray());
+        Assert.True(WaitFor(() => Cell(3, 2) == -1, 3));
+        Run("wait 1");
+        Assert.Equal(9, Enumerable.Range(3, 9).Count(row => Cell(3, row) == row % 2 + 3));
+    }
 }

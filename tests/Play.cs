@@ -21,6 +21,10 @@ static class Play
     /// </summary>
     public static void Fresh(string saved = "", int seed = 1)
     {
+        if (prefs_path != null)
+        {
+            File.Delete(prefs_path);
+        }
         prefs_path = Path.Combine(Path.GetTempPath(), "triblox-test-" + Guid.NewGuid() + ".txt");
         File.WriteAllText(prefs_path, saved.Replace(" ", "\n"));
         UnityEngine.Random.InitState(seed);
