@@ -73,7 +73,25 @@ public static class Scenes
     /// </summary>
     static List<Sprite> BlockSprites(string set)
     {
-        return Sprites(set, 7).Concat(Sprites("arrow", 11).Skip(7)).Append(new Sprite("any")).ToList();
+        return Sprites(set, 7).Concat(Arrows()).Append(new Sprite("any")).ToList();
+    }
+
+    /// <summary>
+    /// The four arrows, pictures 7-10.
+    /// </summary>
+    static List<Sprite> Arrows()
+    {
+        return Sprites("arrow", 11).Skip(7).ToList();
+    }
+
+    /// <summary>
+    /// The object named GameControl with its sound and the scene's controlling script.
+    /// </summary>
+    static T GameControl<T>() where T : MonoBehaviour
+    {
+        GameObject control = Make("GameControl", 0, 0);
+        Add<AudioSource>(control);
+        return Add<T>(control);
     }
 
     static List<Color> Colors(int count)
@@ -201,9 +219,7 @@ public static class Scenes
     {
         var cameras = Cameras();
         Field();
-        GameObject control = Make("GameControl", 0, 0);
-        Add<AudioSource>(control);
-        GameTutorialScript tutorial = Add<GameTutorialScript>(control);
+        GameTutorialScript tutorial = GameControl<GameTutorialScript>();
         tutorial.TutorialText = Label("TutorialText");
         tutorial.TutorialNoticeText = Label("TutorialNoticeText", "tap to continue").gameObject;
         (tutorial.MainCamera, tutorial.GUICamera) = cameras;
@@ -228,7 +244,7 @@ public static class Scenes
         ComboBonusScript combo = Add<ComboBonusScript>(button.gameObject);
         combo.blox_set = Sprites("veg", 7);
         combo.blox_set_fruits = Sprites("fruit", 7);
-        combo.arrow_set = Sprites("arrow", 11).Skip(7).ToList();
+        combo.arrow_set = Arrows();
         combo.bonus_light = Picture("bonus_light", 3.0f, 8.8f, button.transform, false).gameObject;
         combo.c2_fruit = Picture("c2_fruit", 3.0f, 8.8f, Make("combo_bonus_2", 3.0f, 8.8f, button.transform, false).transform);
         combo.c3_fruit = Picture("c3_fruit", 3.0f, 8.8f, Make("combo_bonus_3", 3.0f, 8.8f, button.transform, false).transform);
@@ -245,15 +261,13 @@ public static class Scenes
     {
         var cameras = Cameras();
         Field();
-        GameObject control = Make("GameControl", 0, 0);
-        Add<AudioSource>(control);
-        GameControlScript game = Add<GameControlScript>(control);
+        GameControlScript game = GameControl<GameControlScript>();
         (game.MainCamera, game.GUICamera) = cameras;
         game.GUICanvas = Add<CanvasScaler>(Make("GUICanvas", 0, 0));
         game.figure_types = Sprites("figure", 60);
         game.figure_type = Picture("figure_type", -3.0f, 8.8f);
         game.combo_bonus = ComboBonus();
-        PauseButton(control);
+        PauseButton(game.gameObject);
         GameObject info = game.LevelInfoScreen = Make("LevelInfoScreen", 0, 0);
         Label("LevelName", "", info.transform);
         Label("LevelTask", "", info.transform);
@@ -266,7 +280,7 @@ public static class Scenes
         BonusAnimationScript bonus = Add<BonusAnimationScript>(Make("BonusAnimation", 0, -3, info.transform));
         bonus.blox_set = Sprites("veg", 7);
         bonus.blox_set_fruits = Sprites("fruit", 7);
-        bonus.arrow_set = Sprites("arrow", 11).Skip(7).ToList();
+        bonus.arrow_set = Arrows();
         bonus.cb_item_sprite = Picture("cb_item", 0, -3, bonus.transform, false);
         bonus.cb_item = bonus.cb_item_sprite.gameObject;
         bonus.cb2_number = Make("cb2_number", 0, -3, bonus.transform, false);
@@ -303,14 +317,12 @@ public static class Scenes
     {
         var cameras = Cameras();
         Field();
-        GameObject control = Make("GameControl", 0, 0);
-        Add<AudioSource>(control);
-        GameControlInfinityScript game = Add<GameControlInfinityScript>(control);
+        GameControlInfinityScript game = GameControl<GameControlInfinityScript>();
         (game.MainCamera, game.GUICamera) = cameras;
         game.GUICanvas = Add<CanvasScaler>(Make("GUICanvas", 0, 0));
         game.speed_sprites = Colors(4);
         game.combo_bonus = ComboBonus();
-        PauseButton(control);
+        PauseButton(game.gameObject);
         Label("TotalScore", "0");
         Add<Image>(Make("ProgressBar", 0, 9)).fillAmount = 0;
         Label("SpeedRateText", "x1");

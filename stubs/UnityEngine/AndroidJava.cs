@@ -14,7 +14,7 @@ namespace UnityEngine
 
         internal static object Wrap(object value)
         {
-            return value == null || value is string || value.GetType().IsPrimitive ? value : new AndroidJavaObject { target = value };
+            return new AndroidJavaObject { target = value };
         }
 
         public void Call(string methodName, params object[] args)
