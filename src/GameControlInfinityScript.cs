@@ -241,7 +241,6 @@ public class GameControlInfinityScript : MonoBehaviour
 			TotalScore.text = GetSeparateNumber (total_score);
 			GetComponent<AudioSource>().PlayOneShot(score_counter_sound);
 		} else {
-			current_score = 0;
 			startSpini = false;
 		
 
@@ -501,9 +500,11 @@ public class GameControlInfinityScript : MonoBehaviour
 			//start spinning
 			if(current_score > 0) {
 				startSpini = true;
-				// The pending points are paid into total_score 10 at a time, every stopTimeIdle
-				// seconds. current_score is always a multiple of 10, so the total lands exactly.
-				total_score_spini = current_score;
+				// The chain's points move from current_score to what the count-up still has to
+				// pay, which goes into total_score 10 at a time, every stopTimeIdle seconds. Points
+				// are multiples of 10 and each is moved once, so the total lands exactly.
+				total_score_spini += current_score;
+				current_score = 0;
 				score_to_spini = 10;
 			}
 		}	

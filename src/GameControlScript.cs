@@ -848,6 +848,7 @@ public class GameControlScript : MonoBehaviour {
     public void PauseLevel()
     {
 
+        Time.timeScale = 0;
         GlobalGameSettings.SharedInstance.game_paused = true;
         // Audio is muted through the global listener, so UnPauseLevel and StartLevel must restore
         // volume to 1.

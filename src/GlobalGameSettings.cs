@@ -259,6 +259,7 @@ public class GlobalGameSettings
         game_mode = 1;
         prev_high_score = 0;
         high_score = 0;
+        level_score = 0;
         current_set = 1;
         current_level = 1;
         max_level = 1;

@@ -45,26 +45,26 @@ public class MainMenuControl : MonoBehaviour
 		Settings = GameObject.Find ("Settings");
 		RankStar = GameObject.Find ("RankStar").GetComponent<SpriteRenderer> ();
 
-		// Rank steps every ten levels; reaching ranks 2 to 5 also turns on one combo bonus each.
-		// From level 60 the rank stays 5 until all levels are done, then becomes 6.
+		// Rank steps every ten levels. From level 60 the rank stays 5 until all levels are done,
+		// then becomes 6. Ranks 2 to 5 each turn on one combo bonus, and every rank reached keeps
+		// those below it: rank 3 has the first two, ranks 5 and 6 all four.
 		if (GlobalGameSettings.SharedInstance.max_level < 10) {
 			GlobalGameSettings.SharedInstance.current_rank = 0;
 		} else if (GlobalGameSettings.SharedInstance.max_level < 20) {
 			GlobalGameSettings.SharedInstance.current_rank = 1;
 		} else if (GlobalGameSettings.SharedInstance.max_level < 30) {
 			GlobalGameSettings.SharedInstance.current_rank = 2;
-			GlobalGameSettings.SharedInstance.combo_bonuses [0] = 1;
 		} else if (GlobalGameSettings.SharedInstance.max_level < 40) {
 			GlobalGameSettings.SharedInstance.current_rank = 3;
-			GlobalGameSettings.SharedInstance.combo_bonuses [1] = 1;
 		} else if (GlobalGameSettings.SharedInstance.max_level < 50) {
 			GlobalGameSettings.SharedInstance.current_rank = 4;
-			GlobalGameSettings.SharedInstance.combo_bonuses [2] = 1;
 		} else if (GlobalGameSettings.SharedInstance.max_level < 60 || GlobalGameSettings.SharedInstance.game_levels_done != 1) {
 			GlobalGameSettings.SharedInstance.current_rank = 5;
-			GlobalGameSettings.SharedInstance.combo_bonuses [3] = 1;
 		} else if (GlobalGameSettings.SharedInstance.game_levels_done == 1) {
 			GlobalGameSettings.SharedInstance.current_rank = 6;
+		}
+		for (int i = 0; i < 4 && i < GlobalGameSettings.SharedInstance.current_rank - 1; i++) {
+			GlobalGameSettings.SharedInstance.combo_bonuses [i] = 1;
 		}
 
 		// With rank above 0 the previous rank is kept so the backspace effect can erase it; rank 0

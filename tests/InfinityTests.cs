@@ -55,6 +55,18 @@ public class InfinityTests
         Assert.Equal((cleared * 10).ToString(), Text("TotalScore"));
     }
 
+    [Fact]
+    public void A_piece_dropped_while_the_score_counts_up_adds_only_the_points_it_clears()
+    {
+        StartEndless();
+        Lay(Enumerable.Range(3, 3).SelectMany(x => Enumerable.Range(4, 8).Select(y => (x, y, y % 3))).ToArray());
+        Assert.True(WaitFor(() => Text("TotalScore") != "0", 3));
+        Assert.True(WaitFor(() => GameObject.Find("CurrentTriblox")?.transform.position.y < 9.9f, 1));
+        Run("swipe", "wait 5");
+        int cleared = 27 - string.Concat(Blocks.Grid()).Count(char.IsDigit);
+        Assert.Equal((cleared * 10).ToString(), Text("TotalScore").Replace(" ", ""));
+    }
+
     /// <summary>
     /// Keeps the game going: each new piece is moved a column to the left or right in turn, until
     /// the condition holds.

@@ -153,15 +153,18 @@ public class LevelTests
     [Fact]
     public void Pause_stops_the_game_resume_goes_on_and_menu_leaves()
     {
-        StartLevel();
-        Run("button GameButtonNext", "wait 0.5", "click 4.5 8.8");
+        StartLevel("tblox_google_current_level=3 tblox_google_max_level=3");
+        Run("button GameButtonNext", "wait 0.5");
+        LayAndCheck((0, 11, 2), (1, 11, 2), (2, 11, 2));
+        Run("swipe", "click 4.5 8.8");
         Assert.Equal("游戏暂停", Text("LevelName"));
+        string grid = string.Join("\n", Blocks.Grid());
         float y = Piece.transform.position.y;
-        Run("wait 1");
-        Assert.Equal(y, Piece.transform.position.y);
+        Run("wait 2");
+        Assert.Equal((grid, y), (string.Join("\n", Blocks.Grid()), Piece.transform.position.y));
         Run("button GameButtonResume", "wait 0.5");
         Assert.Null(Text("LevelName"));
-        Assert.True(Piece.transform.position.y < y);
+        Assert.True(WaitFor(() => Cell(0, 11) == -1 && Cell(4, 11) > -1, 3));
         Run("click 4.5 8.8", "button GameButtonMenu", "wait 0.1");
         Assert.Equal("MainMenu", SceneName);
     }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Play;
 
@@ -30,15 +29,15 @@ public class MenuTests
     [Fact]
     public void Rank_follows_the_furthest_level_and_stays_superb_at_60_until_all_levels_are_done()
     {
+        Fresh("tblox_google_max_level=35");
+        Assert.Equal(new[] { 1, 1, 0, 0 }, Settings.combo_bonuses);
         Fresh("tblox_google_max_level=60");
-        Assert.Equal((5, 1), (Settings.current_rank, Settings.combo_bonuses[3]));
-        Restart();
         Assert.Equal(5, Settings.current_rank);
         Settings.game_levels_done = 1;
         Settings.SaveLevelsDone();
-        SceneManager.LoadScene("MainMenu");
-        Run("wait 0.1");
+        Restart();
         Assert.Equal("消除大王", Text("GameRank"));
+        Assert.Equal(new[] { 1, 1, 1, 1 }, Settings.combo_bonuses);
         Fresh("tblox_google_max_level=9");
         Assert.Equal("新手", Text("GameRank"));
     }
@@ -134,6 +133,7 @@ public class MenuTests
     public void Erase_asks_first_and_clears_progress_on_yes()
     {
         Fresh("tblox_google_max_level=8 tblox_google_current_level=5 tblox_google_current_set=2");
+        Settings.level_score = 30;
         Run("button Settings", "button Erase");
         Assert.Contains("buttons: Yes No\n", Run("show"));
         Run("button No");
@@ -141,6 +141,8 @@ public class MenuTests
         Run("button Erase", "button Yes", "wait 0.1");
         Assert.Equal(("Settings", "方块图案 \n- 蔬菜 -"), (SceneName, Text("BlocksSet")));
         Assert.Equal((1, 1, 1), (Saved()["tblox_google_max_level"], Saved()["tblox_google_current_level"], Saved()["tblox_google_current_set"]));
+        Run("button Back", "wait 2");
+        Assert.Equal(("0", 0), (Text("TotalScore"), Saved()["tblox_google_prev_high_score"]));
     }
 
     [Fact]
