@@ -61,10 +61,12 @@ public class LevelTests
     }
 
     /// <summary>
-    /// Blocks laid on the grid (column, row, picture), then the grid checked as after a landing.
+    /// Blocks laid on the grid (column, row, picture) in place of the falling piece, then the grid
+    /// checked as after its landing.
     /// </summary>
     static void LayAndCheck(params (int x, int y, int picture)[] blocks)
     {
+        Object.Destroy(Piece);
         foreach (var b in blocks)
         {
             Blocks.Drop(b.x, b.y, b.picture);
@@ -101,19 +103,21 @@ public class LevelTests
     public void Three_alike_in_any_line_are_cleared_and_the_blocks_above_fall_for_another_check()
     {
         StartLevel("tblox_google_current_level=3 tblox_google_max_level=3");
+        Run("button GameButtonNext");
         LayAndCheck(Blocks.Cascade);
         Assert.True(WaitFor(() => Cell(2, 11) == 3, 3));
         Assert.True(WaitFor(() => GameObject.Find("FlyCombo(Clone)")?.GetComponent<SpriteRenderer>().sprite?.name == "combo_x0", 4));
         Assert.True(WaitFor(() => Cell(0, 11) == -1 && Cell(2, 11) == -1, 3));
         Assert.Equal(new[] { ".......6.", "......55." }, Blocks.Grid()[10..]);
         Assert.Equal(3, Saved()["tblox_google_current_level"]);
-        Assert.Equal("关卡 3", Text("LevelName"));
+        Assert.Null(Text("LevelName"));
     }
 
     [Fact]
     public void The_block_that_matches_any_picture_completes_a_line_of_any_picture()
     {
         StartLevel("tblox_google_current_level=3 tblox_google_max_level=3");
+        Run("button GameButtonNext");
         LayAndCheck((0, 11, 2), (1, 11, 11), (2, 11, 2), (6, 11, 4));
         Assert.True(Settled());
         Assert.Equal("......4..", Blocks.Grid()[11]);
@@ -123,6 +127,7 @@ public class LevelTests
     public void Arrows_clear_the_row_column_or_diagonal_through_them()
     {
         StartLevel("tblox_google_current_level=3 tblox_google_max_level=3");
+        Run("button GameButtonNext");
         LayAndCheck((0, 11, 7), (1, 11, 0), (2, 11, 1), (4, 11, 0), (4, 10, 1), (4, 9, 9), (6, 11, 5));
         Assert.True(Settled());
         Assert.All(Blocks.Grid(), row => Assert.Equal(".........", row));
@@ -155,8 +160,11 @@ public class LevelTests
     {
         StartLevel("tblox_google_current_level=3 tblox_google_max_level=3");
         Run("button GameButtonNext", "wait 0.5");
-        LayAndCheck((0, 11, 2), (1, 11, 2), (2, 11, 2));
-        Run("swipe", "click 4.5 8.8");
+        foreach (int x in new[] { 0, 1, 2 })
+        {
+            Blocks.Drop(x, 11, 2);
+        }
+        Run("wait 0.3", "swipe", "click 4.5 8.8");
         Assert.Equal("游戏暂停", Text("LevelName"));
         string grid = string.Join("\n", Blocks.Grid());
         float y = Piece.transform.position.y;
@@ -196,6 +204,7 @@ public class LevelTests
     public void A_chain_rolls_the_unlocked_bonus_and_a_tap_uses_it()
     {
         StartLevel("tblox_google_current_level=3 tblox_google_max_level=25");
+        Run("button GameButtonNext");
         LayAndCheck(Blocks.Cascade);
         Assert.True(WaitFor(() => Blocks.Combo.bonus_status == "set_fruit", 10));
         int picture = Blocks.Rolled(Blocks.Combo.c2_fruit);
