@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Play;
 
@@ -53,7 +52,7 @@ public class AdsTests
         Fresh();
         Settings.reward_video_ok = false;
         Run("button Settings", "button Back", "wait 0.1");
-        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal("MainMenu", SceneName);
         Assert.False(Settings.reward_video_ok);
         Assert.Single(Engine.objects, o => o.name == "SuperADSDK");
     }

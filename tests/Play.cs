@@ -142,7 +142,7 @@ static class Blocks
     /// </summary>
     public static BloxBehaviour Drop(int column, int row, int picture)
     {
-        GameObject blox = UnityEngine.Object.Instantiate(Resources.Load("Blox"), new Vector2(-4.8f + 1.2f * column, 6.0f - 1.2f * row), Quaternion.identity) as GameObject;
+        GameObject blox = UnityEngine.Object.Instantiate(Resources.Load("Blox"), new Vector2(-4.8f + 1.2f * column, 6.0f - 1.2f * row), Quaternion.Euler(0, 0, 0)) as GameObject;
         blox.GetComponent<BloxBehaviour>().InitializeBlox(picture);
         blox.transform.parent = GameObject.Find("Bloxes").transform;
         return blox.GetComponent<BloxBehaviour>();

@@ -88,11 +88,6 @@ namespace UnityEngine
     {
         internal Vector3 euler;
 
-        public static Quaternion identity
-        {
-            get { return new Quaternion(); }
-        }
-
         public static Quaternion Euler(float x, float y, float z)
         {
             return new Quaternion { euler = new Vector3(x, y, z) };

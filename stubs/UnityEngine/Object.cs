@@ -229,7 +229,7 @@ namespace UnityEngine
         {
             foreach (Component c in components.ToArray())
             {
-                c.GetType().GetMethod(method_name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, Type.EmptyTypes)?.Invoke(c, null);
+                Engine.Send(c, method_name);
             }
         }
     }
@@ -278,7 +278,7 @@ namespace UnityEngine
     {
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3(1, 1, 1);
-        public Quaternion localRotation = Quaternion.identity;
+        public Quaternion localRotation;
         internal Transform parent_transform;
         internal List<Transform> children = new List<Transform>();
 
