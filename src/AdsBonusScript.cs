@@ -68,9 +68,9 @@ public class AdsBonusScript : MonoBehaviour
         if (HasInput())
         {
             distance = Vector2.Distance(new Vector2(this.transform.position.x, this.transform.position.y), new Vector2(currentCursorPos.x, currentCursorPos.y));
-            // The hit test runs every click even while the pulse is playing, so another click
-            // inside 0.6 sets the state back to pressed and generates another multi item.
-            if (distance < 0.6f)
+            // Only a button still waiting takes a click inside 0.6, so a click while the pulse
+            // is playing generates no other multi item.
+            if (distance < 0.6f && button_status == "wait")
             {
                 button_status = "pressed";
                 // Clearing the flag before generating the piece marks the video bonus as spent.

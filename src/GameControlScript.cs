@@ -671,7 +671,7 @@ public class GameControlScript : MonoBehaviour {
 
             // The waiting preview piece is released before a new preview is created in its place.
             current_triblox.GetComponent<TribloxBehaviour>().StartFall();
-            if (level_end == "not" || (!prepare_to_level_end))
+            if (level_end == "not" && (!prepare_to_level_end))
             {
                 AddTriblox();
             }
@@ -750,9 +750,10 @@ public class GameControlScript : MonoBehaviour {
         blox_start = 1;
         blox_end = blox_for_destroy.Count;
 
-        // CheckFigureType sets blox_start to 1 just before this, so this reads entry 1. That needs
-        // at least two marked positions, while the caller only checks Count > 0.
-        CheckMatrix.position = new Vector3(blox_for_destroy[blox_start].x, blox_for_destroy[blox_start].y, 10);
+        // The first probe reads entry 0, as SetCheckMatrixToNextBlock reads blox_start - 1, and
+        // moves blox_start on so each entry is probed once.
+        CheckMatrix.position = new Vector3(blox_for_destroy[blox_start - 1].x, blox_for_destroy[blox_start - 1].y, 10);
+        blox_start++;
         CheckMatrix.GetComponent<CheckMatrixScript>().PrepareToIdentify();
     }
 

@@ -24,6 +24,9 @@ public class MainMenuControl : MonoBehaviour
 	private string new_score;
 	private string old_score;
 	private int digit_count;
+	private float rank_speed_timer;
+	private float rank_backspace_timer;
+	private int rank_digit_count;
 	private string old_game_rank;
 	private string new_game_rank;
 	public AudioClip type_text;
@@ -100,11 +103,11 @@ public class MainMenuControl : MonoBehaviour
 		// A pending new rank starts by showing the old title in the old colour, then erases it
 		// letter by letter.
 		if (GlobalGameSettings.SharedInstance.get_new_rank == 1) {
-			score_speed_timer = 0.4f;
-			backspace_speed_timer = 0.1f;
+			rank_speed_timer = 0.4f;
+			rank_backspace_timer = 0.1f;
 			rank_status = "backspace";
 			GameRank.text = this.old_game_rank;
-			this.digit_count = old_game_rank.Length;
+			this.rank_digit_count = old_game_rank.Length;
 			GameRank.color = new Color (rank_colors [GlobalGameSettings.SharedInstance.current_rank - 1].r, rank_colors [GlobalGameSettings.SharedInstance.current_rank - 1].g, rank_colors [GlobalGameSettings.SharedInstance.current_rank - 1].b);
 			RankStar.color = GameRank.color;
 		} else {
@@ -161,37 +164,37 @@ public class MainMenuControl : MonoBehaviour
 
 	void Update ()
 	{
-		// Rank and score effects share digit_count and both timers, so they rely on never running
-		// at the same time.
+		// Rank and score effects each keep their own digit count and timers, so both can run at
+		// the same time.
 		if (this.rank_status == "backspace") {
-			backspace_speed_timer -= Time.deltaTime;
-			if (backspace_speed_timer <= 0) {
-				this.backspace_speed_timer = 0.1f;
+			rank_backspace_timer -= Time.deltaTime;
+			if (rank_backspace_timer <= 0) {
+				this.rank_backspace_timer = 0.1f;
 				GetComponent<AudioSource> ().PlayOneShot (this.backspace_text);
 
-				// Shows digit_count characters, then shrinks; it reaches an empty string before
+				// Shows rank_digit_count characters, then shrinks; it reaches an empty string before
 				// switching to typing the new rank.
-				this.GameRank.text = this.old_game_rank.Substring (0, this.digit_count);
-				this.digit_count--;
-				if (this.digit_count < 0) {
+				this.GameRank.text = this.old_game_rank.Substring (0, this.rank_digit_count);
+				this.rank_digit_count--;
+				if (this.rank_digit_count < 0) {
 					this.rank_status = "new";
-					this.digit_count = 1;
-					this.score_speed_timer = 0.5f;
+					this.rank_digit_count = 1;
+					this.rank_speed_timer = 0.5f;
 					this.GameRank.color = new Color (rank_colors [GlobalGameSettings.SharedInstance.current_rank].r, rank_colors [GlobalGameSettings.SharedInstance.current_rank].g, rank_colors [GlobalGameSettings.SharedInstance.current_rank].b);
 				}
 			}
 		}
 		if (this.rank_status == "new") {
-			score_speed_timer -= Time.deltaTime;
-			if (score_speed_timer <= 0) {
-				score_speed_timer = 0.4f;
+			rank_speed_timer -= Time.deltaTime;
+			if (rank_speed_timer <= 0) {
+				rank_speed_timer = 0.4f;
 				GetComponent<AudioSource> ().PlayOneShot (type_text);
 
 				// Grows one character per tick until the whole new title is shown, then the flag
 				// is cleared and saved so the effect plays only once.
-				this.GameRank.text = new_game_rank.Substring (0, digit_count);
-				this.digit_count++;
-				if (this.digit_count > new_game_rank.Length) {
+				this.GameRank.text = new_game_rank.Substring (0, rank_digit_count);
+				this.rank_digit_count++;
+				if (this.rank_digit_count > new_game_rank.Length) {
 					this.rank_status = "rank_set";
 					GlobalGameSettings.SharedInstance.get_new_rank = 0;
 					GlobalGameSettings.SharedInstance.SaveGetNewRank ();

@@ -130,9 +130,9 @@ public class TribloxBehaviour : MonoBehaviour {
 
 				if (Input.GetAxis ("Mouse X") < 0.0F) {
 					newPosition = GetGridCoor (currentCursorPos);
-					// A move needs the pointer to cross at least one whole cell, 1.2 × 1.02 =
-					// 1.224, which keeps rounding jitter from moving the block.
-					if (Mathf.Abs(prevPosition.x - newPosition.x) >= (grid*1.02F)) {
+					// A move needs the snapped pointer to reach the next cell; 1.2 × 0.98 = 1.176
+					// leaves room for float error in the snapped positions.
+					if (Mathf.Abs(prevPosition.x - newPosition.x) >= (grid*0.98F)) {
 						
 						potentialPosition = new Vector3 (transform.position.x - grid, transform.position.y, transform.position.z);
 						// The move is blocked at the grid edge or while the side sensor touches
@@ -147,7 +147,7 @@ public class TribloxBehaviour : MonoBehaviour {
 
 				if (Input.GetAxis ("Mouse X") > 0.0F) {
 					newPosition = GetGridCoor (currentCursorPos);
-					if (Mathf.Abs(prevPosition.x - newPosition.x) >= (grid*1.02F)) {
+					if (Mathf.Abs(prevPosition.x - newPosition.x) >= (grid*0.98F)) {
 						potentialPosition = new Vector3 (transform.position.x + grid, transform.position.y, transform.position.z);
 						if (potentialPosition.x <= weight_blox_restrict && potentialPosition.x > transform.position.x && !sensor_right.isContact) {
 							transform.position = potentialPosition;

@@ -152,7 +152,7 @@ public class TribloxTutorialBehaviour : MonoBehaviour {
 
 				if (Input.GetAxis ("Mouse X") < 0.0F) {
 					newPosition = GetGridCoor (currentCursorPos);
-					if ((Mathf.Abs (prevPosition.x - newPosition.x) >= (grid * 1.02F))) {
+					if ((Mathf.Abs (prevPosition.x - newPosition.x) >= (grid * 0.98F))) {
 						
 						potentialPosition = new Vector3 (transform.position.x - grid, transform.position.y, transform.position.z);
 
@@ -166,7 +166,7 @@ public class TribloxTutorialBehaviour : MonoBehaviour {
 
 				if (Input.GetAxis ("Mouse X") > 0.0F) {
 					newPosition = GetGridCoor (currentCursorPos);
-					if (Mathf.Abs (prevPosition.x - newPosition.x) >= (grid * 1.02F)) {
+					if (Mathf.Abs (prevPosition.x - newPosition.x) >= (grid * 0.98F)) {
 						potentialPosition = new Vector3 (transform.position.x + grid, transform.position.y, transform.position.z);
  						if (potentialPosition.x <= weight_blox_restrict && potentialPosition.x > transform.position.x && !sensor_right.isContact) {
 							transform.position = potentialPosition;

@@ -60,15 +60,15 @@ public class TutorialFingerScript : MonoBehaviour
 		{
 			if (animation_stage == 1)
 			{
-				// Press shrinks from 1 to 0.9 while tilting forward, then grows back. At 0.002 per
-				// frame that is about 50 frames each way.
+				// Press shrinks from 1 to 0.9 while tilting forward to 30 degrees, then grows back.
+				// At 0.002 and 0.6 degrees per frame that is about 50 frames each way.
 				base.transform.localScale = new Vector3(base.transform.localScale.x - finger_scale_speed, base.transform.localScale.y - finger_scale_speed, base.transform.localScale.z);
-				base.transform.Rotate(new Vector3(1f, 0f, 0f), 0.5f);
+				base.transform.Rotate(new Vector3(1f, 0f, 0f), 0.6f);
 			}
 			if (animation_stage == 2)
 			{
 				base.transform.localScale = new Vector3(base.transform.localScale.x + finger_scale_speed, base.transform.localScale.y + finger_scale_speed, base.transform.localScale.z);
-				base.transform.Rotate(new Vector3(1f, 0f, 0f), -0.5f);
+				base.transform.Rotate(new Vector3(1f, 0f, 0f), -0.6f);
 			}
 			if (base.transform.localScale.x < 0.9f && animation_stage == 1)
 			{

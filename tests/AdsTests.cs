@@ -23,7 +23,10 @@ public class AdsTests
         Run("button GameButtonNext");
         Assert.Equal("奖励", Text("AdsBonusText"));
         Run("click 1.5 8.8");
-        Assert.Equal(11, Elements(GameObject.Find("TribloxNext"))[1]);
+        int[] bonus = (int[])Elements(GameObject.Find("TribloxNext")).Clone();
+        Assert.Equal(11, bonus[1]);
+        Run("click 1.5 8.8");
+        Assert.Equal(bonus, Elements(GameObject.Find("TribloxNext")));
         Assert.True(WaitFor(() => !GameObject.Find("AdsBonusButton"), 1));
         Assert.False(Settings.bonus_for_video);
     }

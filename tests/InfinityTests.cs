@@ -78,7 +78,7 @@ public class InfinityTests
             GameObject piece = GameObject.Find("CurrentTriblox");
             if (piece && piece.transform.position.x == 0 && piece.transform.position.y < 9.9f)
             {
-                Run(n % 2 == 0 ? "drag 0 0 -2.4 0" : "drag 0 0 2.4 0");
+                Run(n % 2 == 0 ? "drag 0 0 -1.2 0" : "drag 0 0 1.2 0");
             }
             WaitFor(condition, 0.2f);
         }

@@ -87,6 +87,8 @@ public class LevelTests
         StartLevel("tblox_google_current_set=2");
         Run("button GameButtonNext", "wait 0.5");
         Assert.True(Piece.transform.position.y < 10);
+        Run("drag 0 0 1.2 0");
+        Assert.Equal(1.2f, Piece.transform.position.x, 2);
         Run("drag 0 0 12 0");
         Assert.Equal(4.8f, Piece.transform.position.x, 2);
         int[] before = (int[])Elements(Piece).Clone();

@@ -17,13 +17,14 @@ public class MenuTests
         Assert.True(WaitFor(() => Text("GameRank") == "", 1));
         Assert.True(WaitFor(() => Text("GameRank") == "简单", 3));
         Assert.Equal(0, Saved()["tblox_google_get_new_rank"]);
-        Fresh("tblox_google_prev_high_score=7");
+        Fresh("tblox_google_max_level=12 tblox_google_current_level=12 tblox_google_get_new_rank=1 tblox_google_prev_high_score=7");
         Settings.level_score = 1234;
         Run("button Settings", "button Back", "wait 0.02");
         Assert.True(WaitFor(() => Text("TotalScore") == "7", 1));
         Assert.True(WaitFor(() => Text("TotalScore") == "12", 3));
         Assert.True(WaitFor(() => Text("TotalScore") == "1 234", 3));
         Assert.Equal(1234, Saved()["tblox_google_prev_high_score"]);
+        Assert.True(WaitFor(() => Text("GameRank") == "简单", 3));
     }
 
     [Fact]

@@ -129,7 +129,7 @@ static class Play
         int moves = column - (int)Math.Round((x + 4.8f) / 1.2f);
         if (moves != 0)
         {
-            Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} 0 {1} 0", x, x + 2.4f * moves));
+            Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} 0 {1} 0", x, x + 1.2f * moves));
         }
         Run("swipe");
     }

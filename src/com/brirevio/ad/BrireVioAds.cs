@@ -57,17 +57,28 @@ namespace com.brirevio.ad
 		private void onPause()
 		{
 			Debug.Log("onpause");
-			// Unlike the other calls, this has no Android platform check and does not dispose its
-			// Java objects, so it runs in the editor too.
-			AndroidJavaObject obj = (new AndroidJavaClass("com.unity3d.player.UnityPlayer")).GetStatic<AndroidJavaObject>("currentActivity");
-			(new AndroidJavaClass("com.brirevio.ad.ADManager")).CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>()).Call("onPause", obj);
+			// Like the other calls, this runs on Android only and disposes its Java objects.
+			if (Application.platform == RuntimePlatform.Android)
+			{
+				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				androidJavaObject2.Call("onPause", androidJavaObject);
+			}
 		}
 
 		private void onResume()
 		{
 			Debug.Log("onresume");
-			AndroidJavaObject obj = (new AndroidJavaClass("com.unity3d.player.UnityPlayer")).GetStatic<AndroidJavaObject>("currentActivity");
-			(new AndroidJavaClass("com.brirevio.ad.ADManager")).CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>()).Call("onResume", obj);
+			if (Application.platform == RuntimePlatform.Android)
+			{
+				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				androidJavaObject2.Call("onResume", androidJavaObject);
+			}
 		}
 
 		public void init()
@@ -76,7 +87,8 @@ namespace com.brirevio.ad
 			{
 				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaObject androidJavaObject2 = new AndroidJavaClass("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
 				Debug.Log("Init");
 				// init should run before setlistener or any ad call; no order is enforced here.
 				androidJavaObject2.Call("initWithUnity", androidJavaObject);
@@ -96,7 +108,8 @@ namespace com.brirevio.ad
 			{
 				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaObject androidJavaObject2 = new AndroidJavaClass("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
 				Debug.Log("setListener");
 				androidJavaObject2.Call("setListener", androidJavaObject, m_gameObject);
 			}
@@ -108,7 +121,8 @@ namespace com.brirevio.ad
 			{
 				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaObject androidJavaObject2 = new AndroidJavaClass("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
 				Debug.Log("load Video");
 				androidJavaObject2.Call("video", androidJavaObject);
 			}
@@ -120,7 +134,8 @@ namespace com.brirevio.ad
 			{
 				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaObject androidJavaObject2 = new AndroidJavaClass("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
 				Debug.Log("load Ins");
 				androidJavaObject2.Call("Insvideo", androidJavaObject);
 			}
@@ -132,7 +147,8 @@ namespace com.brirevio.ad
 			{
 				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaObject androidJavaObject2 = new AndroidJavaClass("com.brirevio.ad.ADManager").CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
 				Debug.Log("show Banner");
 				androidJavaObject2.Call("BannerAds", androidJavaObject);
 			}
