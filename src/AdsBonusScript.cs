@@ -50,11 +50,11 @@ public class AdsBonusScript : MonoBehaviour
 
             if (transform.localScale.x < 1.2f)
             {
-                button_status = "wait";
+                button_status = "used";
                 transform.localScale = new Vector3(1.2f, 1.2f, 1);
                 GameObject.Find("AdsBonusText").GetComponent<Text>().text = "";
-                // The button removes itself after one use, so the bonus can be granted only once
-                // per instance.
+                // The button removes itself after one use, at the end of this frame, and takes no
+                // click until then, so the bonus can be granted only once per instance.
                 Destroy(gameObject);
             }
         }
