@@ -172,8 +172,8 @@ public class MainMenuControl : MonoBehaviour
 				this.rank_backspace_timer = 0.1f;
 				GetComponent<AudioSource> ().PlayOneShot (this.backspace_text);
 
-				// Shows rank_digit_count characters, then shrinks; it reaches an empty string before
-				// switching to typing the new rank.
+				// Shows rank_digit_count characters, then shrinks; it reaches an empty string
+				// before switching to typing the new rank.
 				this.GameRank.text = this.old_game_rank.Substring (0, this.rank_digit_count);
 				this.rank_digit_count--;
 				if (this.rank_digit_count < 0) {
