@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace com.brirevio.ad
@@ -60,11 +59,11 @@ namespace com.brirevio.ad
 			// Like the other calls, this runs on Android only and disposes its Java objects.
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
-				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
-				androidJavaObject2.Call("onPause", androidJavaObject);
+				using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass adManagerClass = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject adManager = adManagerClass.CallStatic<AndroidJavaObject>("getInstance");
+				adManager.Call("onPause", activity);
 			}
 		}
 
@@ -73,11 +72,11 @@ namespace com.brirevio.ad
 			Debug.Log("onresume");
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
-				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
-				androidJavaObject2.Call("onResume", androidJavaObject);
+				using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass adManagerClass = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject adManager = adManagerClass.CallStatic<AndroidJavaObject>("getInstance");
+				adManager.Call("onResume", activity);
 			}
 		}
 
@@ -85,13 +84,13 @@ namespace com.brirevio.ad
 		{
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
-				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass adManagerClass = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject adManager = adManagerClass.CallStatic<AndroidJavaObject>("getInstance");
 				Debug.Log("Init");
 				// init should run before setlistener or any ad call; no order is enforced here.
-				androidJavaObject2.Call("initWithUnity", androidJavaObject);
+				adManager.Call("initWithUnity", activity);
 			}
 		}
 
@@ -99,19 +98,19 @@ namespace com.brirevio.ad
 		{
 			// Registers the GameObject name so the Java side can call VideoAdsLoadSuccess and
 			// VideoAdsCallBack.
-			SetListener(base.transform.name);
+			SetListener(transform.name);
 		}
 
 		private void SetListener(string m_gameObject)
 		{
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
-				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass adManagerClass = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject adManager = adManagerClass.CallStatic<AndroidJavaObject>("getInstance");
 				Debug.Log("setListener");
-				androidJavaObject2.Call("setListener", androidJavaObject, m_gameObject);
+				adManager.Call("setListener", activity, m_gameObject);
 			}
 		}
 
@@ -119,12 +118,12 @@ namespace com.brirevio.ad
 		{
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
-				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass adManagerClass = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject adManager = adManagerClass.CallStatic<AndroidJavaObject>("getInstance");
 				Debug.Log("load Video");
-				androidJavaObject2.Call("video", androidJavaObject);
+				adManager.Call("video", activity);
 			}
 		}
 
@@ -132,12 +131,12 @@ namespace com.brirevio.ad
 		{
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
-				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass adManagerClass = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject adManager = adManagerClass.CallStatic<AndroidJavaObject>("getInstance");
 				Debug.Log("load Ins");
-				androidJavaObject2.Call("Insvideo", androidJavaObject);
+				adManager.Call("Insvideo", activity);
 			}
 		}
 
@@ -145,12 +144,12 @@ namespace com.brirevio.ad
 		{
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				using AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-				using AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("com.brirevio.ad.ADManager");
-				using AndroidJavaObject androidJavaObject2 = androidJavaClass2.CallStatic<AndroidJavaObject>("getInstance", Array.Empty<object>());
+				using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				using AndroidJavaClass adManagerClass = new AndroidJavaClass("com.brirevio.ad.ADManager");
+				using AndroidJavaObject adManager = adManagerClass.CallStatic<AndroidJavaObject>("getInstance");
 				Debug.Log("show Banner");
-				androidJavaObject2.Call("BannerAds", androidJavaObject);
+				adManager.Call("BannerAds", activity);
 			}
 		}
 	}
