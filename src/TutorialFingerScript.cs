@@ -29,31 +29,31 @@ public class TutorialFingerScript : MonoBehaviour
 			{
 				// Swipe runs left to -2, right to 2, then back left more slowly to 0, and repeats.
 				// Each bound snaps x so overshoot never builds up.
-				base.transform.localPosition = new Vector3(base.transform.localPosition.x - finger_speed, base.transform.localPosition.y, base.transform.localPosition.z);
+				transform.localPosition = new Vector3(transform.localPosition.x - finger_speed, transform.localPosition.y, transform.localPosition.z);
 			}
 			if (animation_stage == 2)
 			{
-				base.transform.localPosition = new Vector3(base.transform.localPosition.x + finger_speed, base.transform.localPosition.y, base.transform.localPosition.z);
+				transform.localPosition = new Vector3(transform.localPosition.x + finger_speed, transform.localPosition.y, transform.localPosition.z);
 			}
 			if (animation_stage == 3)
 			{
-				base.transform.localPosition = new Vector3(base.transform.localPosition.x - finger_speed2, base.transform.localPosition.y, base.transform.localPosition.z);
+				transform.localPosition = new Vector3(transform.localPosition.x - finger_speed2, transform.localPosition.y, transform.localPosition.z);
 			}
 			// Stage checks run after the move, so a stage change takes effect on the next frame.
-			if (base.transform.localPosition.x < -2f && animation_stage == 1)
+			if (transform.localPosition.x < -2f && animation_stage == 1)
 			{
 				animation_stage = 2;
-				base.transform.localPosition = new Vector3(-2f, base.transform.localPosition.y, base.transform.localPosition.z);
+				transform.localPosition = new Vector3(-2f, transform.localPosition.y, transform.localPosition.z);
 			}
-			if (base.transform.localPosition.x > 2f && animation_stage == 2)
+			if (transform.localPosition.x > 2f && animation_stage == 2)
 			{
 				animation_stage = 3;
-				base.transform.localPosition = new Vector3(2f, base.transform.localPosition.y, base.transform.localPosition.z);
+				transform.localPosition = new Vector3(2f, transform.localPosition.y, transform.localPosition.z);
 			}
-			if (base.transform.localPosition.x < 0f && animation_stage == 3)
+			if (transform.localPosition.x < 0f && animation_stage == 3)
 			{
 				animation_stage = 1;
-				base.transform.localPosition = new Vector3(0f, base.transform.localPosition.y, base.transform.localPosition.z);
+				transform.localPosition = new Vector3(0f, transform.localPosition.y, transform.localPosition.z);
 			}
 		}
 		if (current_animation == 2)
@@ -62,27 +62,27 @@ public class TutorialFingerScript : MonoBehaviour
 			{
 				// Press shrinks from 1 to 0.9 while tilting forward to 30 degrees, then grows back.
 				// At 0.002 and 0.6 degrees per frame that is about 50 frames each way.
-				base.transform.localScale = new Vector3(base.transform.localScale.x - finger_scale_speed, base.transform.localScale.y - finger_scale_speed, base.transform.localScale.z);
-				base.transform.Rotate(new Vector3(1f, 0f, 0f), 0.6f);
+				transform.localScale = new Vector3(transform.localScale.x - finger_scale_speed, transform.localScale.y - finger_scale_speed, transform.localScale.z);
+				transform.Rotate(new Vector3(1f, 0f, 0f), 0.6f);
 			}
 			if (animation_stage == 2)
 			{
-				base.transform.localScale = new Vector3(base.transform.localScale.x + finger_scale_speed, base.transform.localScale.y + finger_scale_speed, base.transform.localScale.z);
-				base.transform.Rotate(new Vector3(1f, 0f, 0f), -0.6f);
+				transform.localScale = new Vector3(transform.localScale.x + finger_scale_speed, transform.localScale.y + finger_scale_speed, transform.localScale.z);
+				transform.Rotate(new Vector3(1f, 0f, 0f), -0.6f);
 			}
-			if (base.transform.localScale.x < 0.9f && animation_stage == 1)
+			if (transform.localScale.x < 0.9f && animation_stage == 1)
 			{
 				animation_stage = 2;
-				base.transform.localScale = new Vector3(0.9f, 0.9f, base.transform.localScale.z);
+				transform.localScale = new Vector3(0.9f, 0.9f, transform.localScale.z);
 				// Snapping rotation as well as scale keeps the tilt from drifting over many
 				// cycles.
-				base.transform.localRotation = Quaternion.Euler(30f, 0f, 0f);
+				transform.localRotation = Quaternion.Euler(30f, 0f, 0f);
 			}
-			if (base.transform.localScale.x > 1f && animation_stage == 2)
+			if (transform.localScale.x > 1f && animation_stage == 2)
 			{
 				animation_stage = 1;
-				base.transform.localScale = new Vector3(1f, 1f, base.transform.localScale.z);
-				base.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+				transform.localScale = new Vector3(1f, 1f, transform.localScale.z);
+				transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 			}
 		}
 		if (current_animation != 3)
@@ -91,7 +91,7 @@ public class TutorialFingerScript : MonoBehaviour
 		}
 		if (animation_stage == 1)
 		{
-			base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y - finger_speed3, base.transform.localPosition.z);
+			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y - finger_speed3, transform.localPosition.z);
 		}
 		if (animation_stage == 2)
 		{
@@ -103,14 +103,14 @@ public class TutorialFingerScript : MonoBehaviour
 				animation_stage = 1;
 				// After the pause the hand jumps back to the start point, dropping z to 0, unlike
 				// the z of 10 set by ResetFinger.
-				base.transform.localPosition = new Vector3(1.4f, 0f, base.transform.localPosition.z);
+				transform.localPosition = new Vector3(1.4f, 0f, transform.localPosition.z);
 			}
 		}
 		// Drop falls 0.15 per frame until below -5, then holds there for the pause.
-		if (base.transform.localPosition.y < -5f && animation_stage == 1)
+		if (transform.localPosition.y < -5f && animation_stage == 1)
 		{
 			animation_stage = 2;
-			base.transform.localPosition = new Vector3(base.transform.localPosition.x, -5f, base.transform.localPosition.z);
+			transform.localPosition = new Vector3(transform.localPosition.x, -5f, transform.localPosition.z);
 			finger_timer = 1f;
 		}
 	}
@@ -135,9 +135,9 @@ public class TutorialFingerScript : MonoBehaviour
 			animation_stage = 1;
 			// Every animation starts at x 1.4, so the swipe's first leg is shorter than later
 			// ones.
-			base.transform.localPosition = new Vector3(1.4f, 0f, 10f);
-			base.transform.localScale = new Vector3(1f, 1f, base.transform.localScale.z);
-			base.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+			transform.localPosition = new Vector3(1.4f, 0f, 10f);
+			transform.localScale = new Vector3(1f, 1f, transform.localScale.z);
+			transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 			ShowSprite();
 		}
 	}
