@@ -198,21 +198,21 @@ public class ComboBonusScript : MonoBehaviour
 
                 if (current_bonus == 2)
                 {
-                    GameObject.Find("TribloxNext").GetComponent<TribloxBehaviour>().GenerateDoubleItem(current_fruit+0);
+                    GameObject.Find("TribloxNext").GetComponent<TribloxBehaviour>().GenerateDoubleItem(current_fruit);
                     combo_bonus_2.SetActive(false);
                     bonus_light.SetActive(false);
 
                 }
                 if (current_bonus == 3)
                 {
-                    GameObject.Find("TribloxNext").GetComponent<TribloxBehaviour>().GenerateTripleItem(current_fruit + 0);
+                    GameObject.Find("TribloxNext").GetComponent<TribloxBehaviour>().GenerateTripleItem(current_fruit);
                     combo_bonus_3.SetActive(false);
                     bonus_light.SetActive(false);
 
                 }
                 if (current_bonus == 4)
                 {
-                    GameObject.Find("TribloxNext").GetComponent<TribloxBehaviour>().SetArrowItem(current_fruit + 0);
+                    GameObject.Find("TribloxNext").GetComponent<TribloxBehaviour>().SetArrowItem(current_fruit);
                     combo_bonus_4.SetActive(false);
                     bonus_light.SetActive(false);
 
@@ -221,11 +221,11 @@ public class ComboBonusScript : MonoBehaviour
                 {
                     if (SceneManager.GetActiveScene().name == "LevelMode")
                     {
-                        GameObject.Find("GameControl").GetComponent<GameControlScript>().SetBloxForDestroy(current_fruit + 0);
+                        GameObject.Find("GameControl").GetComponent<GameControlScript>().SetBloxForDestroy(current_fruit);
                     }
                     else
                     {
-                        GameObject.Find("GameControl").GetComponent<GameControlInfinityScript>().SetBloxForDestroy(current_fruit + 0);
+                        GameObject.Find("GameControl").GetComponent<GameControlInfinityScript>().SetBloxForDestroy(current_fruit);
                     }
                     combo_bonus_5.SetActive(false);
                     bonus_light.SetActive(false);

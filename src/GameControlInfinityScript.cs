@@ -182,8 +182,8 @@ public class GameControlInfinityScript : MonoBehaviour
 			if (show_grid_timer <= 0f) {
 				show_grid_timer = 0.2f;
 				// This reveals one cell on each side of the centre column 4, at 4 - width and 4 +
-				// width. It goes one row every 0.2 s from row 11 down to row 0. With width 2 that
-				// is columns 2 and 6.
+				// width. It goes one row every 0.2 s from the bottom row, 11, up to row 0. With width 2
+				// that is columns 2 and 6.
 				GameObject.Find ("grid_element_" + (4 - GlobalGameSettings.SharedInstance.current_grid_width) + "_" + current_grid_row).GetComponent<GridElementScript> ().ShowGridElement ();
 				GameObject.Find ("grid_element_" + (4 + GlobalGameSettings.SharedInstance.current_grid_width) + "_" + current_grid_row).GetComponent<GridElementScript> ().ShowGridElement ();
 				current_grid_row -= 1;
@@ -532,12 +532,7 @@ public class GameControlInfinityScript : MonoBehaviour
 
 	bool CheckBlox(Vector2Int blox_coor, Vector2Int blox_delta, int blox_type)
 	{
-		bool res = false;
-		if (CheckNearBloxType(new Vector2Int(blox_coor.x + blox_delta.x, blox_coor.y + blox_delta.y), blox_type))
-		{
-			res = true;
-		}
-		return res;
+		return CheckNearBloxType(new Vector2Int(blox_coor.x + blox_delta.x, blox_coor.y + blox_delta.y), blox_type);
 	}
 
 	bool CheckNearBloxType(Vector2Int blox_coor, int blox_type)
@@ -576,8 +571,8 @@ public class GameControlInfinityScript : MonoBehaviour
 
 	private void RefreshGrid()
 	{
-		// The reveal runs from the top row, 11, down to 0, one row every 0.2 s in Update.
-		current_grid_row = 11;
+		// The reveal runs from the bottom row, maxY, up to row 0, one row every 0.2 s in Update.
+		current_grid_row = maxY;
 		show_grid_timer = 0.2f;
 		is_grid_refresh = true;
 	}
@@ -690,7 +685,7 @@ public class GameControlInfinityScript : MonoBehaviour
         // branches assume a non-negative number.
         if (number < 1000)
         {
-			res = str_num.ToString();
+			res = str_num;
         }
         else if (number < 1000000)
         {

@@ -422,7 +422,7 @@ public class GameControlScript : MonoBehaviour {
 
         // Fallback so base_grid_blox is never null. It is only used when a type 11 cell sets
         // get_bonus.
-        GridElementScript base_grid_blox = GameObject.Find("grid_element_0_0").GetComponent<GridElementScript>(); ;
+        GridElementScript base_grid_blox = GameObject.Find("grid_element_0_0").GetComponent<GridElementScript>();
 
         bool get_bonus = false;
 
@@ -764,11 +764,7 @@ public class GameControlScript : MonoBehaviour {
 
     private bool CheckBlox(Vector2Int blox_coor, Vector2Int blox_delta, int blox_type)
     {
-        bool result = false;
-
-        result = CheckNearBloxType(new Vector2Int(blox_coor.x + blox_delta.x, blox_coor.y + blox_delta.y), blox_type);
-
-        return result;
+        return CheckNearBloxType(new Vector2Int(blox_coor.x + blox_delta.x, blox_coor.y + blox_delta.y), blox_type);
     }
 
     private bool CheckNearBloxType(Vector2Int blox_coor, int blox_type)
@@ -798,7 +794,7 @@ public class GameControlScript : MonoBehaviour {
     {
         // The new piece waits as a preview at this fixed spot. The name TribloxNext is what
         // StartLevel looks up to release it.
-        current_triblox = UnityEngine.Object.Instantiate(Resources.Load(triblox_name_set), new Vector2(-4.5f, 8.8f), transform.rotation) as GameObject;
+        current_triblox = Instantiate(Resources.Load(triblox_name_set), new Vector2(-4.5f, 8.8f), transform.rotation) as GameObject;
         current_triblox.name = "TribloxNext";
     }
 
