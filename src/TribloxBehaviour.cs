@@ -25,7 +25,7 @@ public class TribloxBehaviour : MonoBehaviour {
 	private Vector3 newPosition;
 	private Vector3 potentialPosition;
 
-	private float weight_blox_restrict = 4.9F;
+	private float width_blox_restrict = 4.9F;
 
 	private Camera guiCamera;
 
@@ -137,7 +137,7 @@ public class TribloxBehaviour : MonoBehaviour {
 						potentialPosition = new Vector3 (transform.position.x - grid, transform.position.y, transform.position.z);
 						// The move is blocked at the grid edge or while the side sensor touches
 						// something; prevPosition changes only when a move happens.
-						if (potentialPosition.x >= -weight_blox_restrict && potentialPosition.x < transform.position.x && !sensor_left.isContact) {
+						if (potentialPosition.x >= -width_blox_restrict && potentialPosition.x < transform.position.x && !sensor_left.isContact) {
 							transform.position = potentialPosition;
 							mouse_move = true;
 							prevPosition = newPosition;
@@ -149,7 +149,7 @@ public class TribloxBehaviour : MonoBehaviour {
 					newPosition = GetGridCoor (currentCursorPos);
 					if (Mathf.Abs(prevPosition.x - newPosition.x) >= (grid*0.98F)) {
 						potentialPosition = new Vector3 (transform.position.x + grid, transform.position.y, transform.position.z);
-						if (potentialPosition.x <= weight_blox_restrict && potentialPosition.x > transform.position.x && !sensor_right.isContact) {
+						if (potentialPosition.x <= width_blox_restrict && potentialPosition.x > transform.position.x && !sensor_right.isContact) {
 							transform.position = potentialPosition;
 							mouse_move = true;
 							prevPosition = newPosition;
@@ -252,7 +252,7 @@ public class TribloxBehaviour : MonoBehaviour {
 		// are created.
 		Destroy (triblox_body);
 
-		GameObject blox1 = Instantiate (Resources.Load (blox_name_set), new Vector2 (transform.position.x, transform.position.y - 1.2F), transform.rotation) as GameObject;
+		GameObject blox1 = Instantiate (Resources.Load (blox_name_set), new Vector2 (transform.position.x, transform.position.y - grid), transform.rotation) as GameObject;
 		blox1.name = "Blox";
 		blox1.GetComponent<BloxBehaviour> ().InitializeBlox (elements [2]);
 		blox1.transform.parent = BloxContainer;
@@ -262,7 +262,7 @@ public class TribloxBehaviour : MonoBehaviour {
 		blox2.GetComponent<BloxBehaviour> ().InitializeBlox (elements [1]);
 		blox2.transform.parent = BloxContainer;
 
-		GameObject blox3 = Instantiate (Resources.Load (blox_name_set), new Vector2 (transform.position.x, transform.position.y + 1.2F), transform.rotation) as GameObject;
+		GameObject blox3 = Instantiate (Resources.Load (blox_name_set), new Vector2 (transform.position.x, transform.position.y + grid), transform.rotation) as GameObject;
 		blox3.name = "Blox";
 		blox3.GetComponent<BloxBehaviour> ().InitializeBlox (elements [0]);
 		blox3.transform.parent = BloxContainer;
@@ -314,7 +314,7 @@ public class TribloxBehaviour : MonoBehaviour {
 		element3.sortingOrder = 3;
 		// Horizontal limit: for example a width of 4 gives 4 × 1.2 + 0.1 = 4.9, the same as the
 		// field default.
-		weight_blox_restrict = GlobalGameSettings.SharedInstance.current_grid_width * 1.2F + 0.1F;
+		width_blox_restrict = GlobalGameSettings.SharedInstance.current_grid_width * grid + 0.1F;
 		this.name = "CurrentTriblox";
 	}
 

@@ -24,7 +24,7 @@ public class TribloxTutorialBehaviour : MonoBehaviour {
 	private Vector3 newPosition;
 	private Vector3 potentialPosition;
 
-	private float weight_blox_restrict = 4.9F;
+	private float width_blox_restrict = 4.9F;
 
 	private Camera guiCamera;
 
@@ -156,7 +156,7 @@ public class TribloxTutorialBehaviour : MonoBehaviour {
 						
 						potentialPosition = new Vector3 (transform.position.x - grid, transform.position.y, transform.position.z);
 
-						if (potentialPosition.x >= -weight_blox_restrict && potentialPosition.x < transform.position.x && !sensor_left.isContact) {
+						if (potentialPosition.x >= -width_blox_restrict && potentialPosition.x < transform.position.x && !sensor_left.isContact) {
 							transform.position = potentialPosition;
 							mouse_move = true;
 							prevPosition = newPosition; 
@@ -168,7 +168,7 @@ public class TribloxTutorialBehaviour : MonoBehaviour {
 					newPosition = GetGridCoor (currentCursorPos);
 					if (Mathf.Abs (prevPosition.x - newPosition.x) >= (grid * 0.98F)) {
 						potentialPosition = new Vector3 (transform.position.x + grid, transform.position.y, transform.position.z);
- 						if (potentialPosition.x <= weight_blox_restrict && potentialPosition.x > transform.position.x && !sensor_right.isContact) {
+ 						if (potentialPosition.x <= width_blox_restrict && potentialPosition.x > transform.position.x && !sensor_right.isContact) {
 							transform.position = potentialPosition;
 							mouse_move = true;
 							prevPosition = newPosition; 
@@ -314,7 +314,7 @@ public class TribloxTutorialBehaviour : MonoBehaviour {
 		
 		Destroy (triblox_body);
 
-		GameObject blox1 = Instantiate (Resources.Load (blox_name_set), new Vector2 (transform.position.x, transform.position.y - 1.2F), transform.rotation) as GameObject;
+		GameObject blox1 = Instantiate (Resources.Load (blox_name_set), new Vector2 (transform.position.x, transform.position.y - grid), transform.rotation) as GameObject;
 		blox1.name = "Blox";
 		blox1.GetComponent<BloxBehaviour> ().InitializeBlox (elements [2]);
 		blox1.transform.parent = BloxContainer;
@@ -324,7 +324,7 @@ public class TribloxTutorialBehaviour : MonoBehaviour {
 		blox2.GetComponent<BloxBehaviour> ().InitializeBlox (elements [1]);
 		blox2.transform.parent = BloxContainer;
 
-		GameObject blox3 = Instantiate (Resources.Load (blox_name_set), new Vector2 (transform.position.x, transform.position.y + 1.2F), transform.rotation) as GameObject;
+		GameObject blox3 = Instantiate (Resources.Load (blox_name_set), new Vector2 (transform.position.x, transform.position.y + grid), transform.rotation) as GameObject;
 		blox3.name = "Blox";
 		blox3.GetComponent<BloxBehaviour> ().InitializeBlox (elements [0]);
 		blox3.transform.parent = BloxContainer;
@@ -358,7 +358,7 @@ public class TribloxTutorialBehaviour : MonoBehaviour {
 		element1.sortingOrder = 3;
 		element2.sortingOrder = 3;
 		element3.sortingOrder = 3;
-		weight_blox_restrict = GlobalGameSettings.SharedInstance.current_grid_width * 1.2F + 0.1F;
+		width_blox_restrict = GlobalGameSettings.SharedInstance.current_grid_width * grid + 0.1F;
 		this.name = "CurrentTriblox";
 	}
 
