@@ -182,8 +182,8 @@ public class GameControlInfinityScript : MonoBehaviour
 			if (show_grid_timer <= 0f) {
 				show_grid_timer = 0.2f;
 				// This reveals one cell on each side of the centre column 4, at 4 - width and 4 +
-				// width. It goes one row every 0.2 s from the bottom row, 11, up to row 0. With width 2
-				// that is columns 2 and 6.
+				// width. It goes one row every 0.2 s from the bottom row, 11, up to row 0. With
+				// width 2 that is columns 2 and 6.
 				GameObject.Find ("grid_element_" + (4 - GlobalGameSettings.SharedInstance.current_grid_width) + "_" + current_grid_row).GetComponent<GridElementScript> ().ShowGridElement ();
 				GameObject.Find ("grid_element_" + (4 + GlobalGameSettings.SharedInstance.current_grid_width) + "_" + current_grid_row).GetComponent<GridElementScript> ().ShowGridElement ();
 				current_grid_row -= 1;
